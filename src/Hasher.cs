@@ -53,12 +53,12 @@ namespace Aldavo.Environment.Helpers.Hasher
 
         private static string HashWithAlgorithm(HashAlgorithm algorithm, string text)
         {
-            var cipherData  = algorithm.ComputeHash(Encoding.UTF8.GetBytes(text));
+            var hashBytes   = algorithm.ComputeHash(Encoding.UTF8.GetBytes(text));
             var output      = new StringBuilder();
 
             // x2 writes each byte as two lowercase hex digits, so SHA-256 gives 64 characters.
-            foreach (var cipher in cipherData) 
-                output.Append(cipher.ToString("x2"));
+            foreach (var hashByte in hashBytes) 
+                output.Append(hashByte.ToString("x2"));
 
             algorithm.Dispose();
             return output.ToString();
